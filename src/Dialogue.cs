@@ -98,8 +98,14 @@ public class Dialogue : MonoBehaviour
 
     void Update()
     {
-        // Runs every frame, so integer must stay inside the arrays; it is reset to 0 only after
-        // the close below.
+        // Runs every frame, so integer must stay inside the arrays; after a close it is reset to 0
+        // here, before they are read.
+        if(cutDialogue == true)
+        {
+            integer = 0;
+            cutDialogue = false;
+        }
+
         string name = names[integer];
         string dialogue = dialogueText[integer];
         characterName.text = name;
@@ -118,12 +124,6 @@ public class Dialogue : MonoBehaviour
                     currentDialChoiceNumber ++;
                 }
             }
-        }
-
-        if(cutDialogue == true)
-        {
-            integer = 0;
-            cutDialogue = false;
         }
       
     }

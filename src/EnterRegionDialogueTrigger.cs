@@ -16,7 +16,7 @@ public class EnterRegionDialogueTrigger : MonoBehaviour
       // conversation.
       if(deleteWalkMarkers == true)
         {
-            GameObject[] Markers = GameObject.FindGameObjectsWithTag("WalkMarker");
+            GameObject[] Markers = GameObject.FindGameObjectsWithTag("moveMark");
             foreach(GameObject Marker in Markers)
             {
                 Destroy(Marker);

@@ -91,7 +91,7 @@ namespace UnityEngine
         static float Degrees(float radians)
         {
             float degrees = radians * 180 / MathF.PI;
-            return degrees < 0 ? degrees + 360 : degrees;
+            return (degrees + 360) % 360;
         }
 
         public static Quaternion LookRotation(Vector3 forward)

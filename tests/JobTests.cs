@@ -36,6 +36,14 @@ public class JobTests
 
     static bool CanMove => Find("Camera").GetComponent<MoveMarkScr>().enabled;
 
+    /// <summary>The box is hidden, the dialogue rewound and click-to-move back.</summary>
+    static void AssertClosed(string npc)
+    {
+        Assert.False(Shown(npc + "Box"));
+        Assert.Equal(0, Page(npc));
+        Assert.True(CanMove);
+    }
+
     /// <summary>Clicks the floor at world x on the player's line, with the camera unturned.</summary>
     static void WalkTo(float x, int frames)
     {
@@ -142,9 +150,7 @@ public class JobTests
         Assert.Equal(1, Count("WalkMarker"));
         Assert.Equal(1, Page("Mira"));
         Then("wait 30");
-        Assert.False(Shown("MiraBox"));
-        Assert.Equal(0, Page("Mira"));
-        Assert.True(CanMove);
+        AssertClosed("Mira");
     }
 
     [Fact]
@@ -170,9 +176,7 @@ public class JobTests
         Then("press MiraNext");
         Assert.Equal("Go and talk to Oren.", Text("MiraText"));
         Then("press MiraNext");
-        Assert.False(Shown("MiraBox"));
-        Assert.Equal(0, Page("Mira"));
-        Assert.True(CanMove);
+        AssertClosed("Mira");
     }
 
     [Fact]
@@ -188,15 +192,13 @@ public class JobTests
         Then("press Yes", "press MiraNext");
         Assert.Equal("Good luck.", Text("MiraText"));
         Then("press MiraNext");
-        Assert.False(Shown("MiraBox"));
-        Assert.Equal(0, Page("Mira"));
+        AssertClosed("Mira");
         WalkTo(0, 40);
         TalkToMira();
         Then("press MiraNext", "press MiraNext", "press MiraNext", "press No");
         Assert.Equal("Then I will help myself.", Text("MiraText"));
         Then("press MiraNext");
-        Assert.False(Shown("MiraBox"));
-        Assert.Equal(0, Page("Mira"));
+        AssertClosed("Mira");
         Assert.Equal("Hi, I am Mira.", Text("MiraText"));
     }
 

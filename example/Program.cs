@@ -175,13 +175,16 @@ public static class Program
         typeof(MoveMarkScr).GetField("markPrefab", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(mover, marker);
 
         // Mira talks when F is pressed near her; her talk waits on a quest from Oren.
-        Dialogue mira = Talker("Mira", 6, world, bubble, "Hi, I am Mira.", "Go and talk to Oren.", "Oh, Oren sent you!", "Will you help me?", "Take this gift.", "Good luck.", "Then I will help myself.");
+        Dialogue mira = Talker("Mira", 6, world, bubble, "Hi, I am Mira.", "Go and talk to Oren.", "Oh, Oren sent you!", "Will you help me?", "Take this gift.", "Good luck.", "Then I will help myself.", "Come back when you can.");
         mira.questLockedInterractions = new[] { 3 };
         mira.dialogueChoicePoints = new[] { 4 };
-        mira.dialoguePathEnds = new[] { 7 };
+        mira.dialoguePathEnds = new[] { 7, 8 };
         GameObject miraBox = mira.dialogueBox;
-        MakeButton("Yes", mira.choiceButtons[0], () => mira.SetToDialogue(5));
-        MakeButton("No", mira.choiceButtons[0], () => mira.SetToDialogue(7));
+        // Each frame on the choice page shows one more of the choices.
+        mira.choiceButtons = new[] { "Yes", "No", "Later" }.Select(choice => Make(choice, miraBox, false)).ToArray();
+        mira.choiceButtons[0].AddComponent<Button>().onClick = () => mira.SetToDialogue(5);
+        mira.choiceButtons[1].AddComponent<Button>().onClick = () => mira.SetToDialogue(7);
+        mira.choiceButtons[2].AddComponent<Button>().onClick = () => mira.SetToDialogue(8);
         DialogueConsequenses hintShown = Consequence(mira, 1, true);
         hintShown.consequenseEnable = true;
         hintShown.gameObjectsToAlter = new[] { hint };
@@ -254,7 +257,7 @@ public static class Program
     }
 
     /// <summary>An NPC tagged NPC with its trigger, InteractionPopup and Dialogue, and its dialogue box
-    /// holding the name, the text, a Next button and one choice panel.</summary>
+    /// holding the name, the text, a Next button and one choice button.</summary>
     static Dialogue Talker(string name, float x, GameObject world, GameObject bubble, params string[] lines)
     {
         GameObject npc = MakeAt(name, world, x, 1, 0, "NPC");

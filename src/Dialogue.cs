@@ -129,7 +129,7 @@ public class Dialogue : MonoBehaviour
     }
 
     /// <summary>
-    /// Jumps to a 1-based page from a choice button and hides the shown choice before the index is
+    /// Jumps to a 1-based page from a choice button and hides every choice before the index is
     /// reset.
     /// </summary>
     public void SetToDialogue(int dialogueInt)
@@ -137,9 +137,9 @@ public class Dialogue : MonoBehaviour
        
         integer = dialogueInt - 1;
         nextButton.SetActive(true);
-        foreach(int chosenDialogue in dialogueChoicePoints)
+        foreach(GameObject choiceButton in choiceButtons)
         {
-            choiceButtons[currentDialChoiceNumber].SetActive(false);
+            choiceButton.SetActive(false);
             currentDialChoiceNumber = 0;
         }
     }

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 /// <summary>
 /// Applies every enabled consequence once dialogue.integer equals requiredDialogueInt. With Yes set
-/// this repeats each frame while on that page.
+/// this repeats each frame while on that page, but spawn and day skip fire once a visit to it.
 /// </summary>
 public class DialogueConsequenses : MonoBehaviour
 {
@@ -25,6 +25,7 @@ public class DialogueConsequenses : MonoBehaviour
     public bool consequenceChangeDialogueName;
     public bool consequenceKickOutOfDialogue;
     private int ForceNumber;
+    private bool firedOnPage;
 
 
     public int sceneToLoad;
@@ -40,8 +41,8 @@ public class DialogueConsequenses : MonoBehaviour
 
     void Update()
     {
-        // Because this runs every frame, spawn and day skip fire again on each frame the page
-        // stays open.
+        // Because this runs every frame, spawn and day skip wait for the page to be left before
+        // they fire again.
         if (dialogue.integer == requiredDialogueInt && Yes == true)
         {
            
@@ -61,7 +62,7 @@ public class DialogueConsequenses : MonoBehaviour
                 }
             }
 
-            if (consequenseSpawn == true)
+            if (consequenseSpawn == true && firedOnPage == false)
             {
                 Instantiate(gameObjectToSpawn, spawnArea, Quaternion.identity);
             }
@@ -71,10 +72,11 @@ public class DialogueConsequenses : MonoBehaviour
                 SceneManager.LoadScene(sceneToLoad);
             }
             
-            if(consequenceDaySkip == true)
+            if(consequenceDaySkip == true && firedOnPage == false)
             {
                 dayCount.dayCount += 1;
             }
+            firedOnPage = true;
 
             if(consequenceChangeDialogueName == true)
             {
@@ -91,6 +93,10 @@ public class DialogueConsequenses : MonoBehaviour
                 dialogue.ForceOutOfDialogue();
             }
 
+        }
+        else
+        {
+            firedOnPage = false;
         }
     }
 

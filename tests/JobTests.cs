@@ -185,18 +185,21 @@ public class JobTests
         Play(newGame);
         FinishQuest();
         TalkToMira();
-        Then("press MiraNext", "press MiraNext", "press MiraNext");
+        Then("press MiraNext", "press MiraNext", "press MiraNext", "wait 2");
         Assert.Equal("Will you help me?", Text("MiraText"));
         Assert.False(Shown("MiraNext"));
-        Assert.True(Shown("Yes"));
-        Then("press Yes", "press MiraNext");
+        Assert.True(Shown("Later"));
+        Then("press Yes");
+        Assert.False(Shown("No"));
+        Assert.False(Shown("Later"));
+        Then("press MiraNext");
         Assert.Equal("Good luck.", Text("MiraText"));
         Then("press MiraNext");
         AssertClosed("Mira");
         WalkTo(0, 40);
         TalkToMira();
-        Then("press MiraNext", "press MiraNext", "press MiraNext", "press No");
-        Assert.Equal("Then I will help myself.", Text("MiraText"));
+        Then("press MiraNext", "press MiraNext", "press MiraNext", "wait 2", "press Later");
+        Assert.Equal("Come back when you can.", Text("MiraText"));
         Then("press MiraNext");
         AssertClosed("Mira");
         Assert.Equal("Hi, I am Mira.", Text("MiraText"));
@@ -233,6 +236,23 @@ public class JobTests
         Assert.Equal(1, Program.dayCount.dayCount);
         Assert.Equal(1, SceneManager.buildIndex);
         Assert.Equal(0, Count("Present"));
+    }
+
+    [Fact]
+    public void AnEveryFrameSpawnAndDaySkipFireOnceWhileThePageStays()
+    {
+        Play(newGame);
+        FinishQuest();
+        DialogueConsequenses gift = Find("Mira").AddComponent<DialogueConsequenses>();
+        gift.dialogue = Find("Mira").GetComponent<Dialogue>();
+        gift.dayCount = Program.dayCount;
+        gift.requiredDialogueInt = 4;
+        gift.gameObjectToSpawn = Find("Present");
+        gift.Yes = gift.consequenseSpawn = gift.consequenceDaySkip = true;
+        TalkToMira();
+        Then("press MiraNext", "press MiraNext", "press MiraNext", "press Yes", "wait 5");
+        Assert.Equal(1, Count("Present"));
+        Assert.Equal(1, Program.dayCount.dayCount);
     }
 
     [Fact]

@@ -35,7 +35,7 @@ public class InteractionPopup : MonoBehaviour
             if (popup != null)
             {
                 // Places the bubble height units above this object, with no rotation.
-                Instantiate(popup, new Vector3(transform.position.x, transform.position.y + height, transform.position.z), Quaternion.Euler(0, 0, 0));
+                Instantiate(popup, new Vector3(transform.position.x, transform.position.y + height, transform.position.z), Quaternion.identity);
             }
             canTalk = true;
         }

@@ -16,7 +16,7 @@ public class QuestManager : MonoBehaviour
     {
         // Fires once when the target dialogue reaches the required page, advancing the receiver
         // past its quest lock.
-        if (isDialogueBased && questActive == true && targetDialogue.integer == requiredTargetInt && isDialogueBased == true)
+        if (isDialogueBased && questActive == true && targetDialogue.integer == requiredTargetInt)
         {
             receiverDialogue.currentQuestIndex = receiverDialogue.currentQuestIndex + 1;
             questActive = false;

@@ -28,7 +28,7 @@ public class SceneChanger : MonoBehaviour
 
         if(changeDay == true)
         {
-            dayCount.dayCount += 1;;
+            dayCount.dayCount += 1;
         }
         SceneManager.LoadScene(sceneToLoad);
     }

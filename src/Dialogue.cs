@@ -106,10 +106,8 @@ public class Dialogue : MonoBehaviour
             cutDialogue = false;
         }
 
-        string name = names[integer];
-        string dialogue = dialogueText[integer];
-        characterName.text = name;
-        dialogueTmp.text = dialogue;
+        characterName.text = names[integer];
+        dialogueTmp.text = dialogueText[integer];
 
         foreach(int chosenDialogue in dialogueChoicePoints)
         {

@@ -19,8 +19,6 @@ public class InteractionPopup : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        GameObject Player = GameObject.FindGameObjectWithTag("Player");
-
         if (canTalk == true && Input.GetKeyDown(KeyCode.F))
         {
             StartConvo();

@@ -49,8 +49,6 @@ public class MoveMarkScr : MonoBehaviour
 
                 RaycastHit hit = hits[i];
 
-                GameObject touchedObject = hit.collider.gameObject;
-
                 if (hit.transform.tag == "floor")
 
                 {

@@ -22,15 +22,15 @@ public class InterractionIconScr : MonoBehaviour
     {
         cam = GameObject.FindWithTag("MainCamera");
 
-            GameObject closestEnemy = allNPCs[0];
-        float dist = Vector3.Distance(Bubble.transform.position, closestEnemy.transform.position);
+            GameObject closestNPC = allNPCs[0];
+        float dist = Vector3.Distance(Bubble.transform.position, closestNPC.transform.position);
 
         for (int i = 1; i < allNPCs.Length; i++)
             {
                 float distNext = Vector3.Distance(Bubble.transform.position, allNPCs[i].transform.position);
                 if (distNext < dist)
                 {
-                    closestEnemy = allNPCs[i];
+                    closestNPC = allNPCs[i];
                     dist = distNext;
                 }
             }

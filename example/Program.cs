@@ -105,9 +105,11 @@ public static class Program
         return box;
     }
 
-    static void MakeButton(string name, GameObject parent, Action onClick)
+    static GameObject MakeButton(string name, GameObject parent, Action onClick, bool active = true)
     {
-        Make(name, parent).AddComponent<Button>().onClick = onClick;
+        GameObject button = Make(name, parent, active);
+        button.AddComponent<Button>().onClick = onClick;
+        return button;
     }
 
     static void Menu()
@@ -181,10 +183,12 @@ public static class Program
         mira.dialoguePathEnds = new[] { 7, 8 };
         GameObject miraBox = mira.dialogueBox;
         // Each frame on the choice page shows one more of the choices.
-        mira.choiceButtons = new[] { "Yes", "No", "Later" }.Select(choice => Make(choice, miraBox, false)).ToArray();
-        mira.choiceButtons[0].AddComponent<Button>().onClick = () => mira.SetToDialogue(5);
-        mira.choiceButtons[1].AddComponent<Button>().onClick = () => mira.SetToDialogue(7);
-        mira.choiceButtons[2].AddComponent<Button>().onClick = () => mira.SetToDialogue(8);
+        mira.choiceButtons = new[]
+        {
+            MakeButton("Yes", miraBox, () => mira.SetToDialogue(5), false),
+            MakeButton("No", miraBox, () => mira.SetToDialogue(7), false),
+            MakeButton("Later", miraBox, () => mira.SetToDialogue(8), false),
+        };
         DialogueConsequenses hintShown = Consequence(mira, 1, true);
         hintShown.consequenseEnable = true;
         hintShown.gameObjectsToAlter = new[] { hint };
